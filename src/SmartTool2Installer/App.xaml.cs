@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SmartTool2Installer
+{
+    public partial class App : Application
+    {
+    }
+}
