@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -12,7 +13,7 @@ namespace SmartTool2Installer
         {
             var myWebClient = new WebClient();
             var tempFile = Path.GetTempPath() + @"CurrentVersions.txt";
-            myWebClient.DownloadFile(new Uri(@"https://updates.example/SmartTool/Agent/CurrentVersions.txt"), tempFile);
+            myWebClient.DownloadFile(new Uri(ConfigurationManager.AppSettings["UpdateServer"] + @"CurrentVersions.txt"), tempFile);
             string allVersions = File.ReadAllText(tempFile);
             File.Delete(tempFile);
             var startIndex = @"<SmartTool>
@@ -22,7 +23,7 @@ namespace SmartTool2Installer
             try
             {
                 int start = allVersions.IndexOf(startIndex);
-                int end = allVersions.IndexOf(lastIndex);
+                int end = allVersions.IndexOf(lastIndex, start);
                 version = allVersions.Substring(start + startIndex.Length, (end - start) - startIndex.Length);
             }
             catch
