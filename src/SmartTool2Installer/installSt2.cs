@@ -14,7 +14,6 @@ namespace SmartTool2Installer
         
         public installSt2(uint parameter, string pathToInstall)
         {
-            installationPath = string.Empty;
             this.parameter = parameter;
             installationPath = pathToInstall;
         }
@@ -39,7 +38,7 @@ namespace SmartTool2Installer
 
         private int CreateTargetDir()
         {
-            if (!(installationPath != null) || !(installationPath != string.Empty))
+            if (string.IsNullOrEmpty(installationPath))
             {
                 return -1;
             }
@@ -55,7 +54,7 @@ namespace SmartTool2Installer
             catch
             {
             }
-            if (!(directoryInfo != null) || !Directory.Exists(installationPath))
+            if (directoryInfo == null || !Directory.Exists(installationPath))
             {
                 return -1;
             }
@@ -65,12 +64,12 @@ namespace SmartTool2Installer
         
         private int unzip()
         {
-            string text = Path.GetTempPath() + StringResource.FileName;
-            if (File.Exists(text))
+            string zipPath = Path.GetTempPath() + StringResource.FileName;
+            if (File.Exists(zipPath))
             {
                 try
                 {
-                    ZipFile.ExtractToDirectory(text, installationPath);
+                    ZipFile.ExtractToDirectory(zipPath, installationPath);
                     return 0;
                 }
                 catch (Exception)
