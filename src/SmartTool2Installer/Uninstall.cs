@@ -16,15 +16,15 @@ namespace SmartTool2Installer
             myWebClient.DownloadFile(new Uri(ConfigurationManager.AppSettings["UpdateServer"] + @"CurrentVersions.txt"), tempFile);
             string allVersions = File.ReadAllText(tempFile);
             File.Delete(tempFile);
-            var startIndex = @"<SmartTool>
+            var startTag = @"<SmartTool>
 <CurrentVersion>";
-            var lastIndex = @"</CurrentVersion";
+            var endTag = @"</CurrentVersion";
             string version = string.Empty;
             try
             {
-                int start = allVersions.IndexOf(startIndex);
-                int end = allVersions.IndexOf(lastIndex, start);
-                version = allVersions.Substring(start + startIndex.Length, (end - start) - startIndex.Length);
+                int start = allVersions.IndexOf(startTag);
+                int end = allVersions.IndexOf(endTag, start);
+                version = allVersions.Substring(start + startTag.Length, (end - start) - startTag.Length);
             }
             catch
             {
@@ -48,12 +48,12 @@ namespace SmartTool2Installer
                     RegistryKey registryKey2 = null;
                     try
                     {
-                        string str = UninstallGuid.ToString("B");
-                        registryKey2 = (registryKey.OpenSubKey(str, true) ?? registryKey.CreateSubKey(str));
-                        string text = "DisplayName";
+                        string keyName = UninstallGuid.ToString("B");
+                        registryKey2 = registryKey.OpenSubKey(keyName, true) ?? registryKey.CreateSubKey(keyName);
+                        string valueName = "DisplayName";
                         if (registryKey2 == null)
                         {
-                            throw new Exception(string.Format(@"Uninstall registry key for the '{0}'-Value could not be created. GUID='{1}'", text, str));
+                            throw new Exception(string.Format(@"Uninstall registry key for the '{0}'-Value could not be created. GUID='{1}'", valueName, keyName));
                         }
                         Assembly executingAssembly = GetType().Assembly;
                         string iconPath = "\"" + executingAssembly.CodeBase.Substring(8).Replace("/", "\\") + "\"";
