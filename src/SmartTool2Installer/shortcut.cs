@@ -20,7 +20,6 @@ namespace SmartTool2Installer
         
         public static void AddShortcut(string exePath)
         {
-            string targetFile = exePath;      
             string programsDirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu),
                                                    StringResource.ProgrammsDirectoryName, StringResource.SmarttoolExeName);
 
@@ -33,7 +32,7 @@ namespace SmartTool2Installer
             WshShell shell = new WshShell();
             IWshShortcut shortcut = (IWshShortcut)shell.CreateShortcut(shortcutLocation);
             shortcut.Description = StringResource.SmarttoolExeName;
-            shortcut.TargetPath = targetFile;
+            shortcut.TargetPath = exePath;
             shortcut.Save();
         }
     }
