@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using SmartTool2Installer;
 using Xunit;
 
 namespace SmartTool2Installer.Tests

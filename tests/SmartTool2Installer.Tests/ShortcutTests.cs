@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using SmartTool2Installer;
 using Xunit;
 
 namespace SmartTool2Installer.Tests

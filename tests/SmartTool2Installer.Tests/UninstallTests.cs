@@ -4,7 +4,6 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Win32;
-using SmartTool2Installer;
 using Xunit;
 
 namespace SmartTool2Installer.Tests
